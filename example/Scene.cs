@@ -148,8 +148,9 @@ public static class Scene
     private static string Show(GameObject obj)
     {
         var image = obj.GetComponent<SpriteRenderer>();
+        var text = obj.GetComponent<TextMesh>();
         return obj.name + " " + obj.transform.position + (image == null ? "" : " " + image.sprite?.name + " " + image.color)
-            + (obj.GetComponent<TextMesh>() == null ? "" : " \"" + obj.GetComponent<TextMesh>().text + "\"");
+            + (text == null ? "" : " \"" + text.text + "\"");
     }
 
     /// <summary>Carries out one typed command and returns its answer.</summary>
@@ -187,8 +188,9 @@ public static class Scene
                     object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(w[3 + i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
                     return Convert.ToString(method.Invoke(script, args) ?? "done", CultureInfo.InvariantCulture);
                 case "get":
-                    FieldInfo field = Script(w[1]).GetType().GetField(w[2]) ?? throw new ArgumentException("no field " + w[2]);
-                    return Convert.ToString(field.GetValue(Script(w[1])), CultureInfo.InvariantCulture);
+                    MonoBehaviour owner = Script(w[1]);
+                    FieldInfo field = owner.GetType().GetField(w[2]) ?? throw new ArgumentException("no field " + w[2]);
+                    return Convert.ToString(field.GetValue(owner), CultureInfo.InvariantCulture);
                 case "show":
                     return string.Join("\n", Object.FindObjectsOfType<GameObject>().Select(Show));
             }
