@@ -48,7 +48,7 @@ public static class Scene
         loto.Names = new[] { "nothing", "coin", "gem", "star", "crown" };
         loto.PriztIm = loto.Names.Select(Image).ToArray();
         loto.ColorsPrizes = new[] { new Color(0.5f, 0.5f, 0.5f, 1), new Color(1, 0.8f, 0, 1), new Color(0, 1, 0, 1), new Color(0, 0, 1, 1), new Color(1, 0, 0, 1) };
-        loto.PrisesVeroyatn = new float[] { 50, 20, 10, 5, 2 };
+        loto.PrisesVeroyatn = new float[] { 0, 20, 10, 5, 2 };
         loto.Interval = new Vector3(1.5f, 0, 0);
         loto.KolVisible = 7;
         loto.IndGame = "1";

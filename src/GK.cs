@@ -14,7 +14,7 @@ public static class GK
     public static string BigNumber(float Chislo)
     {
         int st = 0;
-        while (Chislo >= 1000 && st < Suffix.Length - 1)
+        while (Chislo >= 1000 && Chislo < float.PositiveInfinity && st < Suffix.Length - 1)
         {
             Chislo /= 1000;
             st++;

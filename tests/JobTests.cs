@@ -67,6 +67,9 @@ public class JobTests : IDisposable
         PlayerPrefs.SetInt("KolT14", 0);
         Scene.Do("click ButLeft");
         Assert.Equal("nothing", Named<TextMesh>("ShopName").text);
+        Assert.Equal("цена: Infinity", Named<TextMesh>("Price").text);
+        Scene.Do("click ButCup");
+        Assert.Equal(1500, PlayerPrefs.GetFloat("bablo"));
         Scene.Do("click ButRight");
         Assert.Equal("цена: 10", Named<TextMesh>("Price").text);
         for (int i = 0; i < 5; i++)

@@ -65,6 +65,7 @@ namespace UnityEngine
         public static float Min(float a, float b) => Math.Min(a, b);
         public static float Max(float a, float b) => Math.Max(a, b);
         public static float Abs(float f) => Math.Abs(f);
+        public static float Floor(float f) => MathF.Floor(f);
     }
 
     public static class Random
