@@ -110,7 +110,9 @@ public class RolMeny : MonoBehaviour
                 // Dragging the scroll bar cancels any drag and places the list proportionally;
                 // MaxValue equal to MinValue divides by zero.
                 float pKt = (Polosa.Value - Polosa.MinValue) / (float)(Polosa.MaxValue - Polosa.MinValue);
-                transform.localPosition = PosMin + (PosMax - PosMin) * pKt;
+                tp1 = PosMin + (PosMax - PosMin) * pKt;
+                tp1.z = transform.localPosition.z;
+                transform.localPosition = tp1;
             }
         }
 
