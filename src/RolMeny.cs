@@ -3,9 +3,9 @@ using UnityEngine;
 [AddComponentMenu("Ixvilor/RolMeny")]
 public class RolMeny : MonoBehaviour
 {
-    [TooltipAttribute("Id нажатой кнопки начиная с нуля (-1 кнопка не нажата)")]
+    [Tooltip("Id нажатой кнопки начиная с нуля (-1 кнопка не нажата)")]
     public int OnDownID = -1;
-    [TooltipAttribute("Если Min > Max Поменять местами")]
+    [Tooltip("Если Min > Max Поменять местами")]
     public bool SwapForRectangle = true;
     [Header("Скрипт необходимо поместить на родительский обьект всего списка кнопок")]
     public Camera Camera1;
@@ -14,13 +14,13 @@ public class RolMeny : MonoBehaviour
 
     public Copyter CopyterButtons;
     public int CopyterParametrs;
-    [TooltipAttribute("Поле позади списка кнопок")]
+    [Tooltip("Поле позади списка кнопок")]
     public Click FonButton;
 
     public Vector2 PosMin;
     public Vector2 PosMax;
     private int tt;
-    [TooltipAttribute("Полоса прокрутки")]
+    [Tooltip("Полоса прокрутки")]
     public PolosaKrut Polosa;
     /// <summary>
     /// -2 means nothing pressed, -1 the background, 0 and up a button index.
