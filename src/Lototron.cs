@@ -176,7 +176,7 @@ public class Lototron : MonoBehaviour
         // and 0 means no prize.
         for (int I = 0; I < PrisesVeroyatn.Length; I++)
         {
-            rt = 100 * (float)rnd();
+            rt = 100 * rnd();
             if (PrisesVeroyatn[I] * UvVer >= rt && 25 >= rt)
             {
                 kt = I;

@@ -35,7 +35,7 @@ public class MagazEtap : MonoBehaviour
             NamesX[CD] = FathLoto.Names[CD];
             // Base price is 100 divided by the prize chance, e.g. chance 2 gives 50; a zero chance
             // makes it infinite.
-            Prises[CD] = Mathf.Floor((float)100 / FathLoto.PrisesVeroyatn[CD]);
+            Prises[CD] = Mathf.Floor(100 / FathLoto.PrisesVeroyatn[CD]);
             int KD;
             KD = (int)Prises[CD];
              // Each loop pass doubles the price while KD shrinks by 4 or 3, so rarer prizes grow

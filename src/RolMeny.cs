@@ -109,7 +109,7 @@ public class RolMeny : MonoBehaviour
                 idDown2 = -2;
                 // Dragging the scroll bar cancels any drag and places the list proportionally;
                 // MaxValue equal to MinValue divides by zero.
-                float pKt = (Polosa.Value - Polosa.MinValue) / (float)(Polosa.MaxValue - Polosa.MinValue);
+                float pKt = (Polosa.Value - Polosa.MinValue) / (Polosa.MaxValue - Polosa.MinValue);
                 tp1 = PosMin + (PosMax - PosMin) * pKt;
                 tp1.z = transform.localPosition.z;
                 transform.localPosition = tp1;
