@@ -171,7 +171,7 @@ public class Lototron : MonoBehaviour
     private int Veroyatnost(float UvVer)
     {
         float rt = 100 * rnd();
-        int kt = 0;
+        int IdPriz = 0;
         // The last prize whose boosted chance beats its own roll wins; a roll above 25 never wins,
         // and 0 means no prize.
         for (int I = 0; I < PrisesVeroyatn.Length; I++)
@@ -179,11 +179,11 @@ public class Lototron : MonoBehaviour
             rt = 100 * rnd();
             if (PrisesVeroyatn[I] * UvVer >= rt && 25 >= rt)
             {
-                kt = I;
+                IdPriz = I;
             }
 
         }
-        return kt;
+        return IdPriz;
     }
     private float rnd()
     {
